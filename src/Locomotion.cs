@@ -83,8 +83,8 @@ public partial class Locomotion : MonoBehaviour
                 if (Input.GetKeyDown(KeyCode.E))
                 {
                     have_noninteractable_target = false;
-                    nearest_target.GetComponent<Interactable>().Interact(false);
                     interactable_target = null;
+                    nearest_target.GetComponent<Interactable>().Interact(false);
                 }
                 Vector3 target_pos = nearest_target.position;
                 // The nearest target is dropped once it is more than twice stop_radius away

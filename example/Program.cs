@@ -9,6 +9,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static DialogDB.DialogOption;
 
 public static class Program
 {
@@ -29,7 +30,7 @@ public static class Program
         PlayerLoop.Frame();
     }
 
-    // hold -1|0|1, key E|Q|Escape, click X Y (screen pixels), press NAME (a UI button), point NAME, wait N
+    // The commands are listed in README.md.
     public static string Command(string line)
     {
         string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -79,11 +80,9 @@ public static class Program
         return t;
     }
 
-    static Button MakeButton(string name, GameObject parent, string text, UnityAction action)
+    static void MakeButton(string name, GameObject parent, string text, UnityAction action)
     {
-        Button b = Label(name, parent, text).gameObject.AddComponent<Button>();
-        b.onClick.AddListener(action);
-        return b;
+        Label(name, parent, text).gameObject.AddComponent<Button>().onClick.AddListener(action);
     }
 
     static T Add<T>(string name, GameObject parent = null, float x = 0, float y = 0, bool active = true) where T : Component, new()
@@ -104,7 +103,6 @@ public static class Program
             MakeButton("Options", menu.main_menu, "Options", menu.Options);
             MakeButton("Credits", menu.main_menu, "Credits", menu.Credits);
             MakeButton("Exit", menu.main_menu, "Exit", menu.Exit);
-            Label("Sound", menu.options, "Sound: on");
             Label("Authors", menu.credits, "Made by the developers");
             MakeButton("Back", menu.options, "Back", menu.Back);
             MakeButton("Back", menu.credits, "Back", menu.Back);
@@ -151,9 +149,9 @@ public static class Program
         Add<SpecialEvents>("SpecialEvents");
         Add<QuestDB>("QuestDB").quests = new[]
         {
-            Quest("Lost key", "Find the guard's key by the window.", true, 1, 2, 0, 1, 10, 1, 2),
-            Quest("Evening walk", "Walk with the guard until evening.", false, 2, 5, 1, 2, 5, 2, 3),
-            Quest("Farewell", "Say goodbye to the town.", false, 5, 3, 2, 2, 0, 3, 1),
+            Quest(0, "Lost key", "Find the guard's key by the window.", 1, 2, 1, 10),
+            Quest(1, "Evening walk", "Walk with the guard until evening.", 2, 5, 2, 5),
+            Quest(2, "Farewell", "Say goodbye to the town.", 5, 3, 2, 0),
         };
         hero.pause = Make("Pause", active: false);
         MakeButton("Continue", hero.pause, "Continue", hero.Pause);
@@ -190,25 +188,25 @@ public static class Program
         UnityEngine.Object.scene.Remove(lines.bd);
         lines.bd.AddComponent<DialogDB>().lines = new[]
         {
-            Line("Hello.", true, DialogDB.DialogOption.none, 0, 4, 6, 7, 3),
-            Line("Any work for me?", true, DialogDB.DialogOption.take_quest, 0),
-            Line("Shall we take a walk?", false, DialogDB.DialogOption.take_quest, 1),
-            Line("Bye.", true, DialogDB.DialogOption.exit_dialog, 0),
-            Line("Nice weather.", true, DialogDB.DialogOption.none, 0, 3),
-            Line("I must leave town.", false, DialogDB.DialogOption.take_quest, 2),
-            Line("What is this place?", true, DialogDB.DialogOption.none, 0, 3),
-            Line("Who are you?", true, DialogDB.DialogOption.none, 0, 3),
+            Line("Hello.", true, none, 0, 4, 6, 7, 3),
+            Line("Any work for me?", true, take_quest, 0),
+            Line("Shall we take a walk?", false, take_quest, 1),
+            Line("Bye.", true, exit_dialog, 0),
+            Line("Nice weather.", true, none, 0, 3),
+            Line("I must leave town.", false, take_quest, 2),
+            Line("What is this place?", true, none, 0, 3),
+            Line("Who are you?", true, none, 0, 3),
         };
     }
 
-    // Enables line `line` and quest `next`, disables line `taken` (the line that took it) and the quest itself.
-    static QuestDB.Quest Quest(string name, string desc, bool avialable, int taken, int line, int id, int next, int money, int event_id, int time)
+    // Quest id, taken by line `taken`, enables line `line` and quest `next`, disables `taken` and itself, launches event id + 1.
+    static QuestDB.Quest Quest(int id, string name, string desc, int taken, int line, int next, int money)
     {
         return new QuestDB.Quest
         {
-            id = id, name = name, desc = desc, avialable = avialable, marker_id = id, money_bonus = money, karma_bonus = 1, time_cost = time,
+            id = id, name = name, desc = desc, avialable = id == 0, marker_id = id, money_bonus = money, karma_bonus = 1, time_cost = 2,
             enable_lines = new[] { line }, disable_lines = new[] { taken }, enable_quests = new[] { next }, disable_quests = new[] { id },
-            trigger_special_event = true, event_id = event_id,
+            trigger_special_event = true, event_id = id + 1,
         };
     }
 

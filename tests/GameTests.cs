@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,50 +20,43 @@ public class GameTests
         Program.Start();
     }
 
-    static void Run(params string[] commands)
-    {
-        foreach (string c in commands) Program.Command(c);
-    }
+    static void Run(params string[] commands) => commands.ToList().ForEach(c => Program.Command(c));
 
-    // Clicks the screen point of a world point.
+    // The screen point of a world point.
     static string Click(float x, float y) => $"click {960 + 100 * x} {540 + 100 * y}";
-
-    static GameObject Find(string name) => GameObject.Find(name);
+    static bool Shown(string name) => GameObject.Find(name) != null;
     static Transform Hero => Object.FindObjectOfType<Locomotion>().transform;
-    static string Line(int i) => Find("Line" + i).transform.GetChild(1).GetComponent<Text>().text;
-
-    void Talk() => Run("press NewGame", Click(3, -0.5f), "wait 60");
+    static string Line(int i) => GameObject.Find("Line" + i).transform.GetChild(1).GetComponent<Text>().text;
+    static float PanelY => GameObject.Find("Lines").GetComponent<RectTransform>().anchoredPosition.y;
+    static void Talk() => Run("press NewGame", Click(3, -0.5f), "wait 60");
 
     [Fact]
-    public void MainMenuOpensPanelsStartsAndQuits()
+    public void MainMenu()
     {
         Run("press Options");
-        Assert.True(Find("OptionsPanel") != null && Find("MainMenu") == null);
+        Assert.True(Shown("OptionsPanel") && !Shown("MainMenu"));
         Run("press Back", "press Credits");
-        Assert.True(Find("CreditsPanel") != null && Find("OptionsPanel") == null);
+        Assert.True(Shown("CreditsPanel") && !Shown("OptionsPanel"));
         Run("press Back", "press Exit");
-        Assert.True(Find("MainMenu") != null && Find("CreditsPanel") == null && Application.quit);
+        Assert.True(Shown("MainMenu") && !Shown("CreditsPanel") && Application.quit);
         Application.quit = false;
         Run("press NewGame");
-        Assert.Equal(0, Hero.position.x);
-        Assert.True(Find("Level0") != null && Find("Level1") == null);
+        Assert.True(Hero.position.x == 0 && Shown("Level0") && !Shown("Level1"));
     }
 
     [Fact]
-    public void KeysWalkClampedAndFacing()
+    public void WalkByKeys()
     {
         Run("press NewGame", "hold 1", "wait 9");
         Assert.Equal(0.5f, Hero.position.x, 3);
-        Assert.Equal(-0.9f, Hero.position.y);
-        Assert.False(Hero.GetComponent<SpriteRenderer>().flipX);
+        Assert.True(Hero.position.y == -0.9f && !Hero.GetComponent<SpriteRenderer>().flipX);
         Assert.Equal(1, Hero.GetComponent<Animator>().floats["MoveMagn"]);
         Run("hold -1", "wait 300");
-        Assert.Equal(-6.3f, Hero.position.x);
-        Assert.True(Hero.GetComponent<SpriteRenderer>().flipX);
+        Assert.True(Hero.position.x == -6.3f && Hero.GetComponent<SpriteRenderer>().flipX);
     }
 
     [Fact]
-    public void ClickWalksKeyCancelsHighClickIgnored()
+    public void ClickToWalk()
     {
         Run("press NewGame", Click(-2, -1), "wait 60");
         Assert.InRange(Hero.position.x, -2.2f, -1.8f);
@@ -74,24 +68,23 @@ public class GameTests
     }
 
     [Fact]
-    public void PauseContinueAndMainMenu()
+    public void Pause()
     {
         Run("press NewGame", "key Escape", "hold 1", "wait 5");
-        Assert.True(Motherbase.paused && Find("Pause") != null);
-        Assert.Equal(0, Hero.position.x);
+        Assert.True(Motherbase.paused && Shown("Pause") && Hero.position.x == 0);
         Run("press Continue");
         Assert.True(Hero.position.x > 0 && !Motherbase.paused);
         Run("key Escape", "press MainMenu", "hold 0");
-        Assert.True(Find("Menu") != null && !Motherbase.paused);
+        Assert.True(Shown("Menu") && !Motherbase.paused);
         Run("press NewGame");
         Assert.Equal(0, Hero.position.x);
     }
 
     [Fact]
-    public void WindowShinesEveryTenSeconds()
+    public void WindowShines()
     {
         Run("press NewGame", "wait 498");
-        Dictionary<string, int> triggers = Find("Window").GetComponent<Animator>().triggers;
+        Dictionary<string, int> triggers = GameObject.Find("Window").GetComponent<Animator>().triggers;
         Assert.Empty(triggers);
         Run("wait 1");
         Assert.Equal(1, triggers["Shine"]);
@@ -100,7 +93,7 @@ public class GameTests
     }
 
     [Fact]
-    public void StepPlaysFootstep()
+    public void Footsteps()
     {
         Run("press NewGame");
         Object.FindObjectOfType<Locomotion>().Step();
@@ -108,42 +101,40 @@ public class GameTests
     }
 
     [Fact]
-    public void TalkByClickAndByKey()
+    public void TalkToCharacter()
     {
         Talk();
-        Assert.True(Motherbase.speaking);
-        Assert.Equal(0, Find("Lines").GetComponent<RectTransform>().anchoredPosition.y);
+        Assert.True(Motherbase.speaking && PanelY == 0);
         Assert.Equal(new[] { "Hello.", "Any work for me?", "Bye." }, new[] { Line(0), Line(1), Line(2) });
         float x = Hero.position.x;
         Run("hold -1", "wait 5", "hold 0", "press Line2", "key E");
-        Assert.Equal(x, Hero.position.x);
-        Assert.True(Motherbase.speaking);
+        Assert.True(Motherbase.speaking && Hero.position.x == x);
     }
 
     [Fact]
     public void ChooseLines()
     {
         Talk();
+        LineButton line1 = GameObject.Find("Line1").GetComponent<LineButton>();
         Run("point Line1");
-        Assert.True(Find("Line1").GetComponent<LineButton>().hover_object.activeSelf);
+        Assert.True(line1.hover_object.activeSelf);
         Run("point Line0");
-        Assert.False(Find("Line1").GetComponent<LineButton>().hover_object.activeSelf);
+        Assert.False(line1.hover_object.activeSelf);
         Run("press Line1", "press Line1");
         Assert.Equal(new List<int> { 0 }, Motherbase.current_quests);
-        // Following lines: an active non-exit line never takes the third slot.
+        // An active line that isn't an exit never takes the third slot.
         Run("press Line0");
         Assert.Equal(new[] { "Nice weather.", "What is this place?", "Bye." }, new[] { Line(0), Line(1), Line(2) });
         Run("press Line2", "key E", "press Line1");
         Assert.Equal(new List<int> { 0 }, Motherbase.current_quests);
         Run("press Line2");
-        Assert.False(Motherbase.speaking);
-        Assert.Equal(-200, Find("Lines").GetComponent<RectTransform>().anchoredPosition.y);
+        Assert.True(!Motherbase.speaking && PanelY == -200);
         Object.FindObjectOfType<LinesBackground>().LoadLines(new[] { 2, 5 }, true);
-        Assert.Null(Find("Line0"));
+        Assert.False(Shown("Line0"));
     }
 
     [Fact]
-    public void DoorLeadsToOtherLocationAndBack()
+    public void DoorToOtherLocationAndBack()
     {
         Run("press NewGame", Click(-4, -0.5f), "wait 70");
         Transform hero = Hero;
@@ -151,61 +142,51 @@ public class GameTests
         Assert.Equal(0.9f, hero.localScale.x, 3);
         Assert.Equal(-0.25f, hero.position.y, 3);
         Run("wait 1");
-        Assert.True(Find("Level1") != null && Find("Level0") == null);
-        Assert.Equal(-6.3f, Hero.position.x);
+        Assert.True(Shown("Level1") && !Shown("Level0") && Hero.position.x == -6.3f);
         Run("key E", "wait 60");
-        Assert.True(Find("Level0") != null && Find("Level1") == null);
+        Assert.True(Shown("Level0") && !Shown("Level1"));
     }
 
     [Fact]
-    public void JournalListsCurrentQuests()
+    public void Journal()
     {
         Run("press NewGame", "key Q", "press Journal", "hold 1", "wait 3");
-        Assert.Equal("Lost key", Find("Quest0").GetComponent<Text>().text);
-        Assert.Null(Find("Quest1"));
-        Assert.Equal(0, Hero.position.x);
+        Assert.Equal("Lost key", GameObject.Find("Quest0").GetComponent<Text>().text);
+        Assert.True(!Shown("Quest1") && Hero.position.x == 0);
         Run("press Quest0");
-        Assert.Equal("Find the guard's key by the window.", Find("Desc").GetComponent<Text>().text);
+        Assert.Equal("Find the guard's key by the window.", GameObject.Find("Desc").GetComponent<Text>().text);
         Run("press Close");
-        Assert.True(Find("Book") == null && Hero.position.x > 0);
+        Assert.True(!Shown("Book") && Hero.position.x > 0);
     }
 
     [Fact]
-    public void MarkerFollowsCurrentQuests()
+    public void MapMarkersAndCompleteQuest()
     {
         Talk();
-        Assert.Null(Find("Marker0"));
-        Run("press Line1");
-        Assert.NotNull(Find("Marker0"));
+        Assert.False(Shown("Marker0"));
+        Run("press Line1", "press Line2");
+        Assert.True(Shown("Marker0"));
         Run(Click(-1, 3));
-        Assert.Null(Find("Marker0"));
-    }
-
-    [Fact]
-    public void CompletingQuestPaysAndTriggersEvent()
-    {
-        Talk();
-        Run("press Line1", "press Line2", Click(-1, 3));
+        Assert.False(Shown("Marker0"));
         Assert.Equal((10, 1, 2), (Motherbase.money, Motherbase.karma, Motherbase.time));
-        Assert.Equal(20, Find("Location0").transform.position.y);
-        Assert.True(Object.FindObjectOfType<QuestDB>().quests[1].avialable);
-        Assert.False(Object.FindObjectOfType<QuestDB>().quests[0].avialable);
+        Assert.Equal(20, GameObject.Find("Location0").transform.position.y);
+        QuestDB.Quest[] quests = Object.FindObjectOfType<QuestDB>().quests;
+        Assert.True(quests[1].avialable && !quests[0].avialable);
+        // Line 1 is now inactive and skipped.
         Run("key E");
         Assert.Equal("Shall we take a walk?", Line(1));
     }
 
     [Fact]
-    public void SpecialEventsSwapLocationsAndEnd()
+    public void SpecialEvents()
     {
         Run("press NewGame");
-        SpecialEvents events = Object.FindObjectOfType<SpecialEvents>();
-        events.LaunchEvent(1);
-        Run("wait 1");
-        events.LaunchEvent(2);
-        Run("wait 1");
-        Assert.Equal(new[] { 20f, 40f, 0f }, new[] { Find("Location0").transform.position.y, Find("Location0_Dialog").transform.position.y, Find("Location0_Evening").transform.position.y });
-        events.LaunchEvent(3);
-        Run("wait 1");
-        Assert.True(Find("End") != null && Motherbase.paused);
+        foreach (int id in new[] { 1, 2, 3 })
+        {
+            Object.FindObjectOfType<SpecialEvents>().LaunchEvent(id);
+            Run("wait 1");
+        }
+        Assert.Equal(new[] { 20f, 40f, 0f }, new[] { "Location0", "Location0_Dialog", "Location0_Evening" }.Select(n => GameObject.Find(n).transform.position.y));
+        Assert.True(Shown("End") && Motherbase.paused);
     }
 }

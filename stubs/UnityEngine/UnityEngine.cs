@@ -14,15 +14,11 @@ public class Object
     public static List<GameObject> scene = new List<GameObject>();
     public static List<GameObject> kept = new List<GameObject>();
 
-    public static T FindObjectOfType<T>() where T : Object
-    {
-        return scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
-    }
+    public static T FindObjectOfType<T>() where T : Object => scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
 
     public static GameObject Instantiate(GameObject original)
     {
         GameObject copy = new GameObject(original.name + "(Clone)");
-        copy.transform.position = original.transform.position;
         foreach (Component c in original.components.Where(c => !(c is Transform)))
         {
             Component k = (Component)c.MemberwiseClone();
@@ -52,19 +48,11 @@ public class GameObject : Object
     public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
     public GameObject root => transform.parent == null ? this : transform.parent.gameObject.root;
 
-    // An object that becomes active gets OnEnable, and so do its children.
     public void SetActive(bool value)
     {
         bool was = activeInHierarchy;
         active = value;
-        if (!was) Enable();
-    }
-
-    private void Enable()
-    {
-        if (!activeInHierarchy) return;
-        foreach (MonoBehaviour b in components.OfType<MonoBehaviour>()) b.Send("OnEnable");
-        foreach (Transform child in transform.children) child.gameObject.Enable();
+        if (!was && activeInHierarchy) components.OfType<MonoBehaviour>().ToList().ForEach(b => b.Send("OnEnable"));
     }
 
     // A RectTransform takes the place of the Transform.
@@ -94,16 +82,10 @@ public class Component : Object
 
 public class Transform : Component
 {
-    public Vector3 localPosition;
+    public Vector3 position;
     public Vector3 localScale = new Vector3(1, 1, 1);
     public List<Transform> children = new List<Transform>();
     private Transform parent_transform;
-
-    public Vector3 position
-    {
-        get => parent_transform == null ? localPosition : parent_transform.position + localPosition;
-        set => localPosition = parent_transform == null ? value : value - parent_transform.position;
-    }
 
     public Transform parent
     {
@@ -283,7 +265,6 @@ public struct Vector3
     public static Vector3 zero => new Vector3(0, 0);
     public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-    public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
 }
 

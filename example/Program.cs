@@ -1,5 +1,4 @@
-// The host's part: builds scene 0 (the menu) and scene 1 (the game) in code with sample content,
-// runs the player loop on typed commands and prints one line of what the screen shows after each.
+// The host's part: builds the scenes in code, runs the player loop on typed commands, prints the screen.
 using System;
 using System.Collections.Generic;
 using System.Linq;

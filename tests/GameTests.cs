@@ -7,7 +7,6 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts the example's game on the stand-in and drives it with typed commands.
 public class GameTests
 {
     public GameTests()
@@ -120,12 +119,16 @@ public class GameTests
         Assert.True(line1.hover_object.activeSelf);
         Run("point Line0");
         Assert.False(line1.hover_object.activeSelf);
-        Run("press Line1", "press Line1");
+        Run("press Line1");
         Assert.Equal(new List<int> { 0 }, Motherbase.current_quests);
+        Motherbase.current_quests.Clear();
+        // A pressed line keeps its hover and does nothing.
+        Run("point Line1", "point Line0", "press Line1");
+        Assert.True(line1.hover_object.activeSelf && Motherbase.current_quests.Count == 0);
         // An active line that isn't an exit never takes the third slot.
         Run("press Line0");
         Assert.Equal(new[] { "Nice weather.", "What is this place?", "Bye." }, new[] { Line(0), Line(1), Line(2) });
-        Run("press Line2", "key E", "press Line1");
+        Run("press Line2", "key Q", "key E", "press Line1");
         Assert.Equal(new List<int> { 0 }, Motherbase.current_quests);
         Run("press Line2");
         Assert.True(!Motherbase.speaking && PanelY == -200);
@@ -138,7 +141,7 @@ public class GameTests
     {
         Run("press NewGame", Click(-4, -0.5f), "wait 70");
         Transform hero = Hero;
-        while (Motherbase.location_id == 0) Run("wait 1");
+        for (int i = 0; i < 99 && Motherbase.location_id == 0; i++) Run("wait 1");
         Assert.Equal(0.9f, hero.localScale.x, 3);
         Assert.Equal(-0.25f, hero.position.y, 3);
         Run("wait 1");

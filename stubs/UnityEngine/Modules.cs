@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's scene manager, events, UI and event system (see UnityEngine.cs).
+// Stand-in for the Unity engine: scene manager, events, UI, event system.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -57,7 +57,7 @@ public static class Program
         if (hero != null)
         {
             Vector3 p = hero.transform.position;
-            s += $" | hero x {p.x:0.00} y {p.y:0.00} scale {hero.transform.localScale.x:0.00} facing {(hero.GetComponent<SpriteRenderer>().flipX ? "left" : "right")}";
+            s += $" | hero x {p.x:0.00} y {p.y:0.00} scale {hero.transform.localScale.x:0.00} facing {(hero.GetComponent<SpriteRenderer>().flipX ? "left" : "right")} steps {hero.GetComponent<AudioSource>().plays}";
         }
         s += " | " + string.Join(" ", typeof(Motherbase).GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => f.Name + " " + (f.GetValue(null) is List<int> l ? "[" + string.Join(",", l) + "]" : f.GetValue(null))));
         return s + " | " + string.Join(" ", UnityEngine.Object.scene.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Text>() is Text t ? $"{g.name}:\"{t.text}\"" : g.transform is RectTransform r ? $"{g.name}@y{r.anchoredPosition.y}" : g.name));
@@ -108,7 +108,9 @@ public static class Program
             return;
         }
         Locomotion hero = Add<Locomotion>("Hero", null, 0, -0.9f);
-        hero.gameObject.AddComponent<Animator>();
+        Animator walk = hero.gameObject.AddComponent<Animator>();
+        walk.clipParameter = "MoveMagn";
+        walk.clipEvent = "Step";
         hero.gameObject.AddComponent<SpriteRenderer>();
         hero.gameObject.AddComponent<AudioSource>();
         hero.multiplier = 0.05f;
@@ -198,7 +200,7 @@ public static class Program
         };
     }
 
-    // Quest id, taken by line `taken`, enables line `line` and quest `next`, disables `taken` and itself, launches event id + 1.
+    // Enables `line` and quest `next`, disables `taken` and itself, launches event id + 1.
     static QuestDB.Quest Quest(int id, string name, string desc, int taken, int line, int next, int money)
     {
         return new QuestDB.Quest

@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// The quest journal: lists the current quests on its QuestButtons when it opens.
-/// </summary>
 public class Book : MonoBehaviour
 {
     public Text quest_desc;

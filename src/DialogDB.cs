@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// The dialogue lines, instantiated once a run by LinesBackground and kept across scene loads.
-/// </summary>
 public class DialogDB : MonoBehaviour
 {
     public enum DialogOption { none, exit_dialog, take_quest }

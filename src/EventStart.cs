@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// A quest's marker on the map: a click completes the quest.
-/// </summary>
 public class EventStart : MonoBehaviour
 {
     public int quest_id;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// A character to talk to, or a door to another location; either may lie in the depth of the room.
+/// A character or a door. Interact(false) on one in the depth starts the depth walk, which calls Interact(true).
 /// </summary>
 public class Interactable : MonoBehaviour
 {
@@ -26,9 +26,6 @@ public class Interactable : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Interact(false) on an object in the depth starts the depth walk, which calls Interact(true).
-    /// </summary>
     public void Interact(bool from_depth)
     {
         if (in_depth && !from_depth)

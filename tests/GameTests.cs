@@ -94,9 +94,8 @@ public class GameTests
     [Fact]
     public void Footsteps()
     {
-        Run("press NewGame");
-        Object.FindObjectOfType<Locomotion>().Step();
-        Assert.Equal(1, Hero.GetComponent<AudioSource>().plays);
+        Run("press NewGame", "hold 1", "wait 49");
+        Assert.Equal(2, Hero.GetComponent<AudioSource>().plays);
     }
 
     [Fact]

@@ -234,10 +234,16 @@ public static class Physics
 
 public class Animator : Component
 {
+    // A clip's event: sent every 25th frame while the float clipParameter is above 0.1.
+    public string clipParameter, clipEvent;
     public Dictionary<string, float> floats = new Dictionary<string, float>();
     public Dictionary<string, int> triggers = new Dictionary<string, int>();
 
-    public void SetFloat(string name, float value) => floats[name] = value;
+    public void SetFloat(string name, float value)
+    {
+        floats[name] = value;
+        if (name == clipParameter && value > 0.1f && Time.frameCount % 25 == 0) gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(b => b.Send(clipEvent));
+    }
     public void SetTrigger(string name) => triggers[name] = triggers.GetValueOrDefault(name) + 1;
 }
 

@@ -60,7 +60,7 @@ public static class Program
             s += $" | hero x {p.x:0.00} y {p.y:0.00} scale {hero.transform.localScale.x:0.00} facing {(hero.GetComponent<SpriteRenderer>().flipX ? "left" : "right")} steps {hero.GetComponent<AudioSource>().plays}";
         }
         s += " | " + string.Join(" ", typeof(Motherbase).GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => f.Name + " " + (f.GetValue(null) is List<int> l ? "[" + string.Join(",", l) + "]" : f.GetValue(null))));
-        return s + " | " + string.Join(" ", UnityEngine.Object.scene.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Text>() is Text t ? $"{g.name}:\"{t.text}\"" : g.GetComponent<Animator>()?.triggers is { Count: > 0 } a ? $"{g.name}:{string.Join(",", a)}" : g.transform is RectTransform r ? $"{g.name}@y{r.anchoredPosition.y}" : g.name));
+        return s + " | " + string.Join(" ", UnityEngine.Object.scene.Where(g => g.activeInHierarchy && Math.Abs(g.transform.position.y) < 5.4f).Select(g => g.GetComponent<Text>() is Text t ? $"{g.name}:\"{t.text}\"" : g.GetComponent<Animator>()?.triggers is { Count: > 0 } a ? $"{g.name}:{string.Join(",", a)}" : g.transform is RectTransform r ? $"{g.name}@y{r.anchoredPosition.y}" : g.name));
     }
 
     static GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0, bool active = true)

@@ -52,8 +52,10 @@ public class GameObject : Object
     {
         bool was = activeInHierarchy;
         active = value;
-        if (!was && activeInHierarchy) components.OfType<MonoBehaviour>().ToList().ForEach(b => b.Send("OnEnable"));
+        if (!was && activeInHierarchy) SendMessage("OnEnable");
     }
+
+    public void SendMessage(string methodName) => components.OfType<MonoBehaviour>().ToList().ForEach(b => b.Send(methodName));
 
     // A RectTransform takes the place of the Transform.
     public T AddComponent<T>() where T : Component, new()
@@ -132,7 +134,7 @@ public static class PlayerLoop
         SceneManagement.SceneManager.Load();
         if (Input.GetMouseButtonDown(0) && Camera.main != null && Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out RaycastHit hit))
         {
-            foreach (MonoBehaviour b in hit.transform.gameObject.components.OfType<MonoBehaviour>()) b.Send("OnMouseDown");
+            hit.transform.gameObject.SendMessage("OnMouseDown");
         }
         // Objects made during a Start are started in the same frame.
         for (int i = 0; i < Object.scene.Count; i++)
@@ -242,7 +244,7 @@ public class Animator : Component
     public void SetFloat(string name, float value)
     {
         floats[name] = value;
-        if (name == clipParameter && value > 0.1f && Time.frameCount % 25 == 0) gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(b => b.Send(clipEvent));
+        if (name == clipParameter && value > 0.1f && Time.frameCount % 25 == 0) gameObject.SendMessage(clipEvent);
     }
     public void SetTrigger(string name) => triggers[name] = triggers.GetValueOrDefault(name) + 1;
 }

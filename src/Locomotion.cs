@@ -160,7 +160,7 @@ public partial class Locomotion : MonoBehaviour
 
         transform.localScale = new Vector3(scale, scale, 1f);
 
-        if (Input.GetKeyDown(KeyCode.Q))
+        if (Input.GetKeyDown(KeyCode.Q) && !Motherbase.current_quests.Contains(0))
         {
             Motherbase.current_quests.Add(0);
         }

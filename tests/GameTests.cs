@@ -152,7 +152,7 @@ public class GameTests
     [Fact]
     public void Journal()
     {
-        Run("press NewGame", "key Q", "press Journal", "hold 1", "wait 3");
+        Run("press NewGame", "key Q", "key Q", "press Journal", "hold 1", "wait 3");
         Assert.Equal("Lost key", GameObject.Find("Quest0").GetComponent<Text>().text);
         Assert.True(!Shown("Quest1") && Hero.position.x == 0);
         Run("press Quest0");

@@ -19,10 +19,10 @@ public class LinesBackground : MonoBehaviour
     {
         // The static flag stays set across scene loads, so the DialogDB prefab is instantiated at
         // most once per run.
-        if (!Motherbase.dialog_bd_instantiated)
+        if (!Motherbase.dialog_db_instantiated)
         {
             Instantiate(bd);
-            Motherbase.dialog_bd_instantiated = true;
+            Motherbase.dialog_db_instantiated = true;
         }
         
         // This runs after Instantiate, so a DialogDB created on this frame is already found here.

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Motherbase : MonoBehaviour
 {
-    public static bool dialog_bd_instantiated = false;
+    public static bool dialog_db_instantiated = false;
 
     public static bool speaking;
     public static bool book_opened;

@@ -57,56 +57,56 @@ public class LinesBackground : MonoBehaviour
         {
             lines_objects[i].SetActive(true);
         }
-        int i_s = 0;
+        int slot = 0;
         for (int i = 0; i < ids.Length; i++)
         {
             if (load_exit_line)
             {
-                if (i_s < 2)
+                if (slot < 2)
                 {
                     if (dialogs.lines[ids[i]].active)
                     {
-                        lines_objects[i_s].transform.GetChild(1).GetComponent<Text>().text = dialogs.lines[ids[i]].text;
-                        lines_objects[i_s].transform.GetChild(1).GetComponent<Text>().color = dialogs.lines[ids[i]].color;
-                        lines_objects[i_s].GetComponent<LineButton>().line_id = ids[i];
-                        lines_objects[i_s].GetComponent<LineButton>().assigned = true;
+                        lines_objects[slot].transform.GetChild(1).GetComponent<Text>().text = dialogs.lines[ids[i]].text;
+                        lines_objects[slot].transform.GetChild(1).GetComponent<Text>().color = dialogs.lines[ids[i]].color;
+                        lines_objects[slot].GetComponent<LineButton>().line_id = ids[i];
+                        lines_objects[slot].GetComponent<LineButton>().assigned = true;
                         // Resets pressed and hover so a reused button does not keep the state of
                         // the previous choice.
-                        lines_objects[i_s].GetComponent<LineButton>().pressed = false;
-                        lines_objects[i_s].GetComponent<LineButton>().hover_object.SetActive(false);
-                        i_s++;
+                        lines_objects[slot].GetComponent<LineButton>().pressed = false;
+                        lines_objects[slot].GetComponent<LineButton>().hover_object.SetActive(false);
+                        slot++;
                     }
                 }
-                else if (i_s == 2)
+                else if (slot == 2)
                 {
                     if (dialogs.lines[ids[i]].active && dialogs.lines[ids[i]].options == DialogDB.DialogOption.exit_dialog)
                     {
-                        lines_objects[i_s].transform.GetChild(1).GetComponent<Text>().text = dialogs.lines[ids[i]].text;
-                        lines_objects[i_s].transform.GetChild(1).GetComponent<Text>().color = dialogs.lines[ids[i]].color;
-                        lines_objects[i_s].GetComponent<LineButton>().line_id = ids[i];
-                        lines_objects[i_s].GetComponent<LineButton>().assigned = true;
-                        lines_objects[i_s].GetComponent<LineButton>().pressed = false;
-                        lines_objects[i_s].GetComponent<LineButton>().hover_object.SetActive(false);
-                        i_s++;
+                        lines_objects[slot].transform.GetChild(1).GetComponent<Text>().text = dialogs.lines[ids[i]].text;
+                        lines_objects[slot].transform.GetChild(1).GetComponent<Text>().color = dialogs.lines[ids[i]].color;
+                        lines_objects[slot].GetComponent<LineButton>().line_id = ids[i];
+                        lines_objects[slot].GetComponent<LineButton>().assigned = true;
+                        lines_objects[slot].GetComponent<LineButton>().pressed = false;
+                        lines_objects[slot].GetComponent<LineButton>().hover_object.SetActive(false);
+                        slot++;
                     }
                 }
             }
-            else if (i_s < 3)
+            else if (slot < 3)
             {
                 if (dialogs.lines[ids[i]].active)
                 {
-                    lines_objects[i_s].transform.GetChild(1).GetComponent<Text>().text = dialogs.lines[ids[i]].text;
-                    lines_objects[i_s].transform.GetChild(1).GetComponent<Text>().color = dialogs.lines[ids[i]].color;
-                    lines_objects[i_s].GetComponent<LineButton>().line_id = ids[i];
-                    lines_objects[i_s].GetComponent<LineButton>().assigned = true;
-                    lines_objects[i_s].GetComponent<LineButton>().pressed = false;
-                    lines_objects[i_s].GetComponent<LineButton>().hover_object.SetActive(false);
-                    i_s++;
+                    lines_objects[slot].transform.GetChild(1).GetComponent<Text>().text = dialogs.lines[ids[i]].text;
+                    lines_objects[slot].transform.GetChild(1).GetComponent<Text>().color = dialogs.lines[ids[i]].color;
+                    lines_objects[slot].GetComponent<LineButton>().line_id = ids[i];
+                    lines_objects[slot].GetComponent<LineButton>().assigned = true;
+                    lines_objects[slot].GetComponent<LineButton>().pressed = false;
+                    lines_objects[slot].GetComponent<LineButton>().hover_object.SetActive(false);
+                    slot++;
                 }
             }
         }
         // Unfilled slots are unassigned and hidden; with no active ids all three are hidden.
-        for (int i = i_s; i < 3; i++)
+        for (int i = slot; i < 3; i++)
         {
             lines_objects[i].GetComponent<LineButton>().assigned = false;
             lines_objects[i].SetActive(false);

@@ -4,15 +4,15 @@ using UnityEngine.UI;
 public class QuestButton : MonoBehaviour
 {
     public int id;
-    private QuestDB quest;
+    private QuestDB quests;
     void Start()
     {
-        quest = FindObjectOfType<QuestDB>();
+        quests = FindObjectOfType<QuestDB>();
     }
 
     public void OnClick()
     {
         // Needs a Book two levels up.
-        transform.parent.parent.GetComponent<Book>().quest_desc.text = quest.quests[id].desc;
+        transform.parent.parent.GetComponent<Book>().quest_desc.text = quests.quests[id].desc;
     }
 }

@@ -86,10 +86,9 @@ public partial class Locomotion : MonoBehaviour
                     interactable_target = null;
                     nearest_target.GetComponent<Interactable>().Interact(false);
                 }
-                Vector3 target_pos = nearest_target.position;
                 // The nearest target is dropped once it is more than twice stop_radius away
                 // horizontally.
-                if (Mathf.Abs(target_pos.x - transform.position.x) > stop_radius * 2)
+                if (Mathf.Abs(nearest_target.position.x - transform.position.x) > stop_radius * 2)
                 {
                     nearest_target = null;
                 }
@@ -170,7 +169,7 @@ public partial class Locomotion : MonoBehaviour
         // direction when idle.
         if (dir.magnitude > 0.1f && !go_in_depth && !go_from_depth)
         {
-            sprite.flipX = dir.x < 0 ? true : false;
+            sprite.flipX = dir.x < 0;
         }
     }
 

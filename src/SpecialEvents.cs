@@ -30,6 +30,6 @@ public class SpecialEvents : MonoBehaviour
     /// </summary>
     public void LaunchEvent(int id)
     {
-        this.Invoke("event" + id.ToString(), 0f);
+        Invoke("event" + id, 0f);
     }
 }
